@@ -1,0 +1,58 @@
+// A plain stand-in for the Google Play games sign-in service, which can't be had here: signing in
+// always succeeds, and the achievements and scores are kept in memory for as long as the program runs.
+using System;
+using System.Collections.Generic;
+
+namespace SA.Pattern
+{
+	public enum GPConnectionState
+	{
+		STATE_DISCONNECTED,
+		STATE_CONNECTED
+	}
+
+	public class GooglePlayConnection
+	{
+		public static GPConnectionState State = GPConnectionState.STATE_DISCONNECTED;
+		public static readonly GooglePlayConnection Instance = new GooglePlayConnection();
+
+		public void Connect()
+		{
+			State = GPConnectionState.STATE_CONNECTED;
+			Console.WriteLine("google play: signed in");
+		}
+	}
+
+	public class GooglePlayManager
+	{
+		public static GooglePlayManager Instance = new GooglePlayManager();
+
+		private readonly List<string> unlocked = new List<string>();
+		private readonly Dictionary<string, int> increments = new Dictionary<string, int>();
+		private readonly Dictionary<string, List<long>> scores = new Dictionary<string, List<long>>();
+
+		public void UnlockAchievementById(string achievementId)
+		{
+			if (!unlocked.Contains(achievementId))
+			{
+				unlocked.Add(achievementId);
+			}
+		}
+
+		public void IncrementAchievementById(string achievementId, int numsteps)
+		{
+			int steps;
+			increments.TryGetValue(achievementId, out steps);
+			increments[achievementId] = steps + numsteps;
+		}
+
+		public void SubmitScoreById(string leaderboardId, long score)
+		{
+			if (!scores.ContainsKey(leaderboardId))
+			{
+				scores[leaderboardId] = new List<long>();
+			}
+			scores[leaderboardId].Add(score);
+		}
+	}
+}
