@@ -49,7 +49,8 @@ public class GameTests : IDisposable
 		return Run("show").Split(Environment.NewLine).First(line => line.StartsWith(field + ": ")).Substring(field.Length + 2);
 	}
 
-	// picks a difficulty, counts down to GO, and sets targets away from the hands' start at 0
+	// picks a difficulty, counts down to GO, and sets targets away from the hands' start at 0 (a
+	// random target at GO may have latched a hand there)
 	private void StartPlaying()
 	{
 		Run("SetDifficultyEasy", "StartCountDown", "wait 160");
@@ -57,6 +58,7 @@ public class GameTests : IDisposable
 		Game.minutesTargetRange = new Vector2(178, 188);
 		Game.secondsTargetRange = new Vector2(268, 278);
 		Game.hoursIsSet = Game.minutesIsSet = Game.secondsIsSet = false;
+		Game.playedRedParticle = Game.playedYellowParticle = Game.playedGreenParticle = false;
 	}
 
 	// plays up to round 3 with the given round times and clocks it
