@@ -1621,11 +1621,33 @@ public class HandMovement : MonoBehaviour
 		Application.LoadLevel(Application.loadedLevel);
 	}
 
+	// show the leaderboard that SetGameOver submits the scores to
 	public void Leaders()
 	{
+		// check if the player has connected to gpgames services
+		if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
+		{
+			GooglePlayManager.Instance.ShowLeaderBoardById("YOUR_LEADERBOARD_ID");
+		}
+		else
+		{
+			// not signed in yet, so sign in first
+			GooglePlayConnection.Instance.Connect();
+		}
 	}
 
+	// show the achievements that SetGameOver unlocks and increments
 	public void Awards()
 	{
+		// check if the player has connected to gpgames services
+		if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
+		{
+			GooglePlayManager.Instance.ShowAchievementsUI();
+		}
+		else
+		{
+			// not signed in yet, so sign in first
+			GooglePlayConnection.Instance.Connect();
+		}
 	}
 }

@@ -2,6 +2,7 @@
 // always succeeds, and the achievements and scores are kept in memory for as long as the program runs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace SA.Pattern
 {
@@ -53,6 +54,20 @@ namespace SA.Pattern
 				scores[leaderboardId] = new List<long>();
 			}
 			scores[leaderboardId].Add(score);
+		}
+
+		// the leaderboard screen: the scores submitted to it
+		public void ShowLeaderBoardById(string leaderboardId)
+		{
+			List<long> submitted;
+			scores.TryGetValue(leaderboardId, out submitted);
+			Console.WriteLine("leaderboard " + leaderboardId + ": " + (submitted == null ? "no scores" : string.Join(", ", submitted)));
+		}
+
+		// the achievements screen: what was unlocked, and the steps of what was incremented
+		public void ShowAchievementsUI()
+		{
+			Console.WriteLine("achievements: unlocked " + string.Join(", ", unlocked) + "; incremented " + string.Join(", ", increments.Select(pair => pair.Key + " " + pair.Value)));
 		}
 	}
 }

@@ -358,4 +358,41 @@ public class GameTests : IDisposable
 			Assert.Equal(Color.green, Game.button2.TextColor);
 		}
 	}
+
+	[Fact]
+	public void Leaders_SignInFirst_ThenShowTheScoresOfSignedInGames()
+	{
+		Assert.Equal("google play: signed in", Run("Leaders").Trim());
+		GooglePlayConnection.State = GPConnectionState.STATE_DISCONNECTED;
+		Finish(10, 12, 13);
+		Assert.Equal("leaderboard YOUR_LEADERBOARD_ID: no scores", Run("Leaders").Trim());
+		Run("PlayAgain");
+		Finish(10, 12, 13);
+		Assert.Equal("leaderboard YOUR_LEADERBOARD_ID: 350", Run("Leaders").Trim());
+	}
+
+	[Fact]
+	public void Awards_SignInFirst_ThenShowWhatSignedInGamesEarned()
+	{
+		Assert.Equal("google play: signed in", Run("Awards").Trim());
+		GooglePlayConnection.State = GPConnectionState.STATE_DISCONNECTED;
+		Finish(10, 12, 13);
+		Assert.Equal("achievements: unlocked ; incremented", Run("Awards").Trim());
+		Run("PlayAgain");
+		Finish(10, 12, 13);
+		Assert.Equal("achievements: unlocked YOUR_ACHIEVEMENT_ID_STEADY_LOSER, YOUR_ACHIEVEMENT_ID_PHENOMENAL_GRADER, YOUR_ACHIEVEMENT_ID_OUT_OF_ALPHA; "
+			+ "incremented YOUR_ACHIEVEMENT_ID_API_REQUESTS 1, YOUR_ACHIEVEMENT_ID_ADVANCED_PLAYER 1, YOUR_ACHIEVEMENT_ID_FREQUENT_PLAYER 1, YOUR_ACHIEVEMENT_ID_LONG_TERM_PLAYER 1", Run("Awards").Trim());
+	}
+
+	[Theory]
+	[InlineData(45f, "unlocked YOUR_ACHIEVEMENT_ID_STEADY_LOSER, YOUR_ACHIEVEMENT_ID_OUT_OF_ALPHA; incremented YOUR_ACHIEVEMENT_ID_ADVANCED_GRADER 1,")]
+	[InlineData(85f, "unlocked YOUR_ACHIEVEMENT_ID_STEADY_LOSER, YOUR_ACHIEVEMENT_ID_OUT_OF_ALPHA; incremented YOUR_ACHIEVEMENT_ID_DECENT_GRADER 1,")]
+	[InlineData(115f, "unlocked YOUR_ACHIEVEMENT_ID_STEADY_LOSER, YOUR_ACHIEVEMENT_ID_OUT_OF_ALPHA; incremented YOUR_ACHIEVEMENT_ID_NEWBIE_GRADER 1,")]
+	[InlineData(135f, "unlocked YOUR_ACHIEVEMENT_ID_OUT_OF_ALPHA; incremented YOUR_ACHIEVEMENT_ID_ADVANCED_PLAYER 1,")]
+	public void Awards_FollowTheTotal(float total, string earned)
+	{
+		GooglePlayConnection.State = GPConnectionState.STATE_CONNECTED;
+		Finish(total, 0, 0);
+		Assert.StartsWith("achievements: " + earned, Run("Awards"));
+	}
 }
