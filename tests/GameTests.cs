@@ -359,29 +359,19 @@ public class GameTests : IDisposable
 		}
 	}
 
-	[Fact]
-	public void Leaders_SignInFirst_ThenShowTheScoresOfSignedInGames()
+	[Theory]
+	[InlineData("Leaders", "leaderboard YOUR_LEADERBOARD_ID: no scores", "leaderboard YOUR_LEADERBOARD_ID: 350")]
+	[InlineData("Awards", "achievements: unlocked ; incremented", "achievements: unlocked YOUR_ACHIEVEMENT_ID_STEADY_LOSER, YOUR_ACHIEVEMENT_ID_PHENOMENAL_GRADER, YOUR_ACHIEVEMENT_ID_OUT_OF_ALPHA; "
+		+ "incremented YOUR_ACHIEVEMENT_ID_API_REQUESTS 1, YOUR_ACHIEVEMENT_ID_ADVANCED_PLAYER 1, YOUR_ACHIEVEMENT_ID_FREQUENT_PLAYER 1, YOUR_ACHIEVEMENT_ID_LONG_TERM_PLAYER 1")]
+	public void LeadersAndAwards_SignInFirst_ThenShowWhatSignedInGamesEarned(string screen, string signedOutGame, string signedInGame)
 	{
-		Assert.Equal("google play: signed in", Run("Leaders").Trim());
+		Assert.Equal("google play: signed in", Run(screen).Trim());
 		GooglePlayConnection.State = GPConnectionState.STATE_DISCONNECTED;
 		Finish(10, 12, 13);
-		Assert.Equal("leaderboard YOUR_LEADERBOARD_ID: no scores", Run("Leaders").Trim());
+		Assert.Equal(signedOutGame, Run(screen).Trim());
 		Run("PlayAgain");
 		Finish(10, 12, 13);
-		Assert.Equal("leaderboard YOUR_LEADERBOARD_ID: 350", Run("Leaders").Trim());
-	}
-
-	[Fact]
-	public void Awards_SignInFirst_ThenShowWhatSignedInGamesEarned()
-	{
-		Assert.Equal("google play: signed in", Run("Awards").Trim());
-		GooglePlayConnection.State = GPConnectionState.STATE_DISCONNECTED;
-		Finish(10, 12, 13);
-		Assert.Equal("achievements: unlocked ; incremented", Run("Awards").Trim());
-		Run("PlayAgain");
-		Finish(10, 12, 13);
-		Assert.Equal("achievements: unlocked YOUR_ACHIEVEMENT_ID_STEADY_LOSER, YOUR_ACHIEVEMENT_ID_PHENOMENAL_GRADER, YOUR_ACHIEVEMENT_ID_OUT_OF_ALPHA; "
-			+ "incremented YOUR_ACHIEVEMENT_ID_API_REQUESTS 1, YOUR_ACHIEVEMENT_ID_ADVANCED_PLAYER 1, YOUR_ACHIEVEMENT_ID_FREQUENT_PLAYER 1, YOUR_ACHIEVEMENT_ID_LONG_TERM_PLAYER 1", Run("Awards").Trim());
+		Assert.Equal(signedInGame, Run(screen).Trim());
 	}
 
 	[Theory]
