@@ -638,6 +638,9 @@ public class HandMovement : MonoBehaviour
 			}
 			else
 			{
+				// pick up the best saved above, so a new record shows as the best
+				bestTime = PlayerPrefs.GetFloat("bestTime");
+				bestGrade = PlayerPrefs.GetString("bestGrade");
 				labelGameOverBest.Text = bestTime.ToString("N1") + " (" + bestGrade + ")";
 			}
 		}

@@ -249,6 +249,7 @@ public class GameTests : IDisposable
 
 		Run("PlayAgain");
 		Finish(10, 10, 10);
+		Assert.Equal("30.0 (A+)", Shown("labelGameOverBest"));
 		Assert.Equal(30f, PlayerPrefs.GetFloat("bestTime"));
 		Assert.Equal("A+", PlayerPrefs.GetString("bestGrade"));
 	}
