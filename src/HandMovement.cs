@@ -320,19 +320,19 @@ public class HandMovement : MonoBehaviour
 		// The hour target covers a 30 degree slice starting at the target hour times 30. For
 		// example, a target of 3 gives the range 90 to 120, and the check treats the lower bound
 		// as inclusive and the upper as exclusive.
-		hoursTargetRange = new Vector2 ((float)(newHoursTarget * 30), (float)(newHoursTarget * 30 + 30));
+		hoursTargetRange = new Vector2 (newHoursTarget * 30, newHoursTarget * 30 + 30);
 		
 		// minutes
 		newMinutesTarget = UnityEngine.Random.Range (0, 60);
 		// The minute target allows a 10 degree window around the target times 6, from 2 degrees
 		// below to 8 above. For example, minute 10 gives 58 to 68. For minute 0 the lower bound is
 		// -2, and since eulerAngles.z is reported in 0 to 360, any angle below 8 passes.
-		minutesTargetRange = new Vector2 ((float)(newMinutesTarget * 6 - 2), (float)(newMinutesTarget * 6 + 8));
+		minutesTargetRange = new Vector2 (newMinutesTarget * 6 - 2, newMinutesTarget * 6 + 8);
 		
 		// seconds
 		newSecondsTarget = UnityEngine.Random.Range (0, 60);
 		// Seconds use the same window as minutes. For example, second 59 gives 352 to 362.
-		secondsTargetRange = new Vector2 ((float)(newSecondsTarget * 6 - 2), (float)(newSecondsTarget * 6 + 8));
+		secondsTargetRange = new Vector2 (newSecondsTarget * 6 - 2, newSecondsTarget * 6 + 8);
 		
 		// update the numbers!
 		
@@ -340,7 +340,7 @@ public class HandMovement : MonoBehaviour
 		if (newHoursTarget == 0)
 		{
 			// account for the issue of twelve being at 0 index
-			labelHours.Text = 12.ToString();
+			labelHours.Text = "12";
 		}
 		else if (newHoursTarget > 0 && newHoursTarget < 10)
 		{
